@@ -22,7 +22,7 @@ public class GameTests
         Engine.Frame();
     }
 
-    // The tile at (x, y) and the player's, set up through the scripts' own public calls.
+    // The tile at (x, y), set up through the scripts' own public calls.
     Element Tile(int x, int y, Element.Elements element, int energy)
     {
         Element tile = gm.list[y * gm.mapX + x];

@@ -171,14 +171,26 @@ public class GameManager : MonoBehaviour
 
     public void Win(Element.Elements most)
     {
+        // The first outcome ends the game: a later one, or a second in the same frame, changes
+        // nothing, and the player stops moving.
+        if (panel.activeSelf)
+        {
+            return;
+        }
         panel.SetActive(true);
+        player.enabled = false;
         loseUI.gameObject.SetActive(false);
         description.text = most.ToString() + " take over the world!";
     }
 
     public void Lose(Element.Elements most)
     {
+        if (panel.activeSelf)
+        {
+            return;
+        }
         panel.SetActive(true);
+        player.enabled = false;
         winUI.gameObject.SetActive(false);
         description.text = most.ToString() + " take over the world!";
     }

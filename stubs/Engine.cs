@@ -37,7 +37,7 @@ namespace UnityEngine
                 }
             }
             Contacts();
-            foreach (MonoBehaviour behaviour in Behaviours())
+            foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.enabled))
             {
                 Send(behaviour, "Update");
             }

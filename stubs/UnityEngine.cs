@@ -122,6 +122,8 @@ namespace UnityEngine
     {
         public bool awoken;
         public bool started;
+        // A disabled behaviour gets no Update.
+        public bool enabled = true;
     }
 
     public class Transform : Component

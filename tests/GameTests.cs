@@ -99,8 +99,9 @@ public class GameTests
     [Fact]
     public void GameEndsOnceOneElementHoldsHalf()
     {
-        // One tile of each element, the player's first.
-        Element[] tiles = gm.list.GroupBy(t => t.selfElement).Select(g => g.First()).ToArray();
+        gm.player.ChangeElement(Element.Elements.Metal);
+        Element[] tiles = new[] { Element.Elements.Metal, Element.Elements.Wood, Element.Elements.Water }
+            .Select(e => gm.list.First(t => t.selfElement == e)).ToArray();
         foreach (Element tile in gm.list)
         {
             tile.energy = 0;
@@ -113,19 +114,21 @@ public class GameTests
         Engine.Frame();
         Assert.False(gm.panel.activeSelf);
 
-        tiles[1].energy = 0;
+        // Metal and Wood tie at half in one frame: the first outcome, the player's win, stands.
+        tiles[1].energy = 12;
         tiles[2].energy = 0;
         Engine.Frame();
         Assert.True(gm.panel.activeSelf);
         Assert.False(gm.loseUI.gameObject.activeSelf);
         Assert.True(gm.winUI.gameObject.activeSelf);
-        Assert.Equal(tiles[0].selfElement + " take over the world!", gm.description.text);
+        Assert.Equal("Metal take over the world!", gm.description.text);
 
+        // The game has ended: the player no longer moves, and a later half changes nothing.
         tiles[0].energy = 0;
-        tiles[1].energy = 10;
-        Engine.Frame();
-        Assert.False(gm.winUI.gameObject.activeSelf);
-        Assert.Equal(tiles[1].selfElement + " take over the world!", gm.description.text);
+        Press(KeyCode.D);
+        Assert.Equal(new Vector3(0, 0), gm.player.transform.position);
+        Assert.True(gm.winUI.gameObject.activeSelf);
+        Assert.Equal("Metal take over the world!", gm.description.text);
     }
 
     [Fact]
